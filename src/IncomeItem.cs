@@ -104,8 +104,9 @@ namespace IncomeAnalyzer
                 this.Id = long.Parse(dataRow["itemid"].ToString());
                 this.Date = DateTime.Parse(dataRow["date"].ToString(), IncomeConstants.HungarianCultureInfo);
                 // Gross uses the American culture, unlike the dates. It must agree with
-                // IncomeConstants.DoubleFormat, which ToDictionaryWithoutId uses when writing.
-                this.Gross = double.Parse(dataRow["gross"].ToString(), IncomeConstants.AmericanCultureInfo);
+                // IncomeConstants.DoubleFormat, which ToDictionaryWithoutId uses when writing. The
+                // column may come back as a number, so it is turned into text in that culture too.
+                this.Gross = double.Parse(Convert.ToString(dataRow["gross"], IncomeConstants.AmericanCultureInfo), IncomeConstants.AmericanCultureInfo);
                 this.Note = dataRow["note"].ToString();
                 this.EnteredAt = DateTime.Parse(dataRow["enteredat"].ToString(), IncomeConstants.HungarianCultureInfo);
                 this.CategoryNodeId = long.Parse(dataRow["source"].ToString());

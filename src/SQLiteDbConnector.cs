@@ -424,7 +424,7 @@ namespace IncomeAnalyzer
                 foreach (DataRow drIncome in dtIncomeData.Rows)
                 {
                     long iSource = Int64.Parse(drIncome["source"].ToString());
-                    double fGrossSum = Double.Parse(drIncome["grossSum"].ToString(), IncomeConstants.AmericanCultureInfo);
+                    double fGrossSum = Double.Parse(Convert.ToString(drIncome["grossSum"], IncomeConstants.AmericanCultureInfo), IncomeConstants.AmericanCultureInfo);
                     summaryList.Add(iSource, fGrossSum);
                 }
             }
@@ -455,7 +455,7 @@ namespace IncomeAnalyzer
                 {
                     if ("" != drIncome["grossSum"].ToString())
                     {
-                        totalNet = Double.Parse(drIncome["grossSum"].ToString(), IncomeConstants.AmericanCultureInfo);
+                        totalNet = Double.Parse(Convert.ToString(drIncome["grossSum"], IncomeConstants.AmericanCultureInfo), IncomeConstants.AmericanCultureInfo);
                     }
                 }
             }

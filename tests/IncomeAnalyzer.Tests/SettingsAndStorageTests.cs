@@ -1,4 +1,6 @@
 using System;
+using System.Globalization;
+using System.Threading;
 using System.IO;
 using Xunit;
 
@@ -6,6 +8,7 @@ namespace IncomeAnalyzer.Tests
 {
     public class SettingsAndStorageTests : TestBase
     {
+        private readonly CultureInfo machineCulture = Thread.CurrentThread.CurrentCulture;
         private readonly DateTime checkTime = new DateTime(2026, 3, 4, 5, 6, 7);
 
         [Fact]
@@ -44,8 +47,9 @@ namespace IncomeAnalyzer.Tests
         }
 
         [Fact]
-        public void AnItemWrittenToAnSQLiteFileIsReadBack()
+        public void AnItemWrittenToAnSQLiteFileIsReadBackWhateverTheCulture()
         {
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("hu-HU");
             string databaseFile = PathOf("items.db");
             Assert.True(DatabaseOperations.CreateEmptySQLiteDb(databaseFile));
             SQLiteDbConnector connector = new SQLiteDbConnector(databaseFile);
@@ -63,6 +67,7 @@ namespace IncomeAnalyzer.Tests
 
         public override void Dispose()
         {
+            Thread.CurrentThread.CurrentCulture = machineCulture;
             IncomeSettings.LastInternetCheckTime = DateTime.MinValue;
             base.Dispose();
         }
