@@ -343,40 +343,43 @@ namespace IncomeAnalyzer
             UpdateContent();
         }
 
+        /// <summary>
+        /// Shows the file dialog with the filter and the offered file name; null when it is cancelled.
+        /// </summary>
+        private static string AskFileName(FileDialog fileDialog, string filter, string fileName = "")
+        {
+            using (fileDialog)
+            {
+                fileDialog.Filter = filter;
+                fileDialog.FileName = fileName;
+                return (DialogResult.OK == fileDialog.ShowDialog()) ? fileDialog.FileName : null;
+            }
+        }
+
         private void newDatabaseMenuItem_Click(object sender, EventArgs e)
         {
-            using (SaveFileDialog saveFileDialog = new SaveFileDialog())
+            string fileName = AskFileName(new SaveFileDialog(), DatabaseFileFilter);
+            if (fileName != null)
             {
-                saveFileDialog.Filter = DatabaseFileFilter;
-                if (DialogResult.OK == saveFileDialog.ShowDialog())
-                {
-                    CreateDatabase(saveFileDialog.FileName, false);
-                }
+                CreateDatabase(fileName, false);
             }
         }
 
         private void sampleDatabaseMenuItem_Click(object sender, EventArgs e)
         {
-            using (SaveFileDialog saveFileDialog = new SaveFileDialog())
+            string fileName = AskFileName(new SaveFileDialog(), DatabaseFileFilter, IncomeConstants.SampleDatabaseName);
+            if (fileName != null)
             {
-                saveFileDialog.Filter = DatabaseFileFilter;
-                saveFileDialog.FileName = IncomeConstants.SampleDatabaseName;
-                if (DialogResult.OK == saveFileDialog.ShowDialog())
-                {
-                    CreateDatabase(saveFileDialog.FileName, true);
-                }
+                CreateDatabase(fileName, true);
             }
         }
 
         private void openMenuItem_Click(object sender, EventArgs e)
         {
-            using (OpenFileDialog openFileDialog = new OpenFileDialog())
+            string fileName = AskFileName(new OpenFileDialog(), DatabaseFileFilter);
+            if (fileName != null)
             {
-                openFileDialog.Filter = DatabaseFileFilter;
-                if (DialogResult.OK == openFileDialog.ShowDialog())
-                {
-                    OpenDatabase(openFileDialog.FileName);
-                }
+                OpenDatabase(fileName);
             }
         }
 
@@ -385,26 +388,20 @@ namespace IncomeAnalyzer
             string tablePrefix = "income";
             if (DialogResult.OK == TextInputBox.Show("Exportálás MySQL-be", "A táblák neveinek előtagja:", ref tablePrefix))
             {
-                using (SaveFileDialog saveFileDialog = new SaveFileDialog())
+                string fileName = AskFileName(new SaveFileDialog(), SqlFileFilter);
+                if (fileName != null)
                 {
-                    saveFileDialog.Filter = SqlFileFilter;
-                    if (DialogResult.OK == saveFileDialog.ShowDialog())
-                    {
-                        DatabaseOperations.ExportToMySQL(tablePrefix, saveFileDialog.FileName);
-                    }
+                    DatabaseOperations.ExportToMySQL(tablePrefix, fileName);
                 }
             }
         }
 
         private void exportSQLiteMenuItem_Click(object sender, EventArgs e)
         {
-            using (SaveFileDialog saveFileDialog = new SaveFileDialog())
+            string fileName = AskFileName(new SaveFileDialog(), SqlFileFilter);
+            if (fileName != null)
             {
-                saveFileDialog.Filter = SqlFileFilter;
-                if (DialogResult.OK == saveFileDialog.ShowDialog())
-                {
-                    DatabaseOperations.ExportToSQLite(saveFileDialog.FileName);
-                }
+                DatabaseOperations.ExportToSQLite(fileName);
             }
         }
 
