@@ -50,8 +50,7 @@ namespace IncomeAnalyzer
         }
 
         /// <summary>
-        /// Returns 0 when nothing is selected, so a new category then gets parent id 0 and lands at
-        /// top level.
+        /// Returns 0 when nothing is selected.
         /// </summary>
         private long GetSelectedNodeId()
         {
@@ -85,6 +84,12 @@ namespace IncomeAnalyzer
             {
                 newCategoryNode.Name = inputNodeName;
                 newCategoryNode.ParentId = GetSelectedNodeId();
+                if (0 == newCategoryNode.ParentId)
+                {
+                    // With nothing selected the new category lands at the top level shown, under
+                    // the hidden root.
+                    newCategoryNode.ParentId = ((CategoryNodeItem)categoryController.GetCategoryRootNode().Tag).Id;
+                }
 
                 // The controller returns 0 on failure, and the message treats a duplicate name as
                 // the likely cause.

@@ -125,9 +125,13 @@ namespace IncomeAnalyzer
                                 {
                                     case "Settings": break;
                                     case "LastUsedFileName":
-                                        // Read moves to the element's text. For an empty element
-                                        // the Value is an empty string, which clears FileName.
-                                        if (xmlReader.Read())
+                                        // Read moves to the element's text. A self-closing element
+                                        // has none and clears FileName.
+                                        if (xmlReader.IsEmptyElement)
+                                        {
+                                            FileName = "";
+                                        }
+                                        else if (xmlReader.Read())
                                         {
                                             FileName = xmlReader.Value.Trim();
                                         }

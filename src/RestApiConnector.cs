@@ -64,7 +64,7 @@ namespace IncomeAnalyzer
             {
                 
                 string ex = IncomeWebConnector.GetLastError();
-                MessageBox.Show("Internal Error: RestApiConnector::AddItem() Inserted item not found! details: " + addItem.ToString());
+                MessageBox.Show("Internal Error: RestApiConnector::AddItem() Inserted item not found! details: " + addItem.ToString() + " Exception Text = " + ex);
             }
 
 
@@ -74,13 +74,13 @@ namespace IncomeAnalyzer
         {
             Dictionary<string, string> fieldValuePairs = newItem.ToDictionaryWithoutId();
             string updateItemUrl = IncomeConstants.AnalyzerWebAddress + IncomeConstants.ItemsAddress + "/" + itemId + IncomeConstants.EditAddress;
-            Object receivedResponse = IncomeWebConnector.PostWebResponse(updateItemUrl, fieldValuePairs, typeof(IncomeItem));
+            Object receivedResponse = RunPostRequestAndShowErrors(updateItemUrl, fieldValuePairs, typeof(IncomeItem));
         }
 
         public void DeleteItem(long deleteId)
         {
             string deleteItemUrl = IncomeConstants.AnalyzerWebAddress + IncomeConstants.ItemsAddress + "/" + deleteId + IncomeConstants.DeleteAddress;
-            Object receivedResponse = IncomeWebConnector.PostWebResponse(deleteItemUrl, new Dictionary<string, string>(), typeof(IncomeItem));
+            Object receivedResponse = RunPostRequestAndShowErrors(deleteItemUrl, new Dictionary<string, string>(), typeof(IncomeItem));
         }
 
         public List<CategoryNodeItem> GetCategoryList()
@@ -115,7 +115,7 @@ namespace IncomeAnalyzer
             {
 
                 string ex = IncomeWebConnector.GetLastError();
-                MessageBox.Show("Internal Error: RestApiConnector::AddCategoryNode() Inserted category node not found! details: " + addCategoryNode.ToString());
+                MessageBox.Show("Internal Error: RestApiConnector::AddCategoryNode() Inserted category node not found! details: " + addCategoryNode.ToString() + " Exception Text = " + ex);
             }
 
 
@@ -126,13 +126,13 @@ namespace IncomeAnalyzer
         {
             Dictionary<string, string> fieldValuePairs = newCategoryNode.ToDictionaryWithoutId();
             string updateCategoryNodeUrl = IncomeConstants.AnalyzerWebAddress + IncomeConstants.CategoryNodesAddress + "/" + categoryNodeId + IncomeConstants.EditAddress;
-            Object receivedResponse = IncomeWebConnector.PostWebResponse(updateCategoryNodeUrl, fieldValuePairs, typeof(CategoryNodeItem));
+            Object receivedResponse = RunPostRequestAndShowErrors(updateCategoryNodeUrl, fieldValuePairs, typeof(CategoryNodeItem));
         }
 
         public void DeleteCategoryNode(long deleteId)
         {
             string deleteCategoryNodeUrl = IncomeConstants.AnalyzerWebAddress + IncomeConstants.CategoryNodesAddress + "/" + deleteId + IncomeConstants.DeleteAddress;
-            Object receivedResponse = IncomeWebConnector.PostWebResponse(deleteCategoryNodeUrl, new Dictionary<string, string>(), typeof(CategoryNodeItem));
+            Object receivedResponse = RunPostRequestAndShowErrors(deleteCategoryNodeUrl, new Dictionary<string, string>(), typeof(CategoryNodeItem));
         }
 
         public bool IsCategoryNodeUsed(long categoryNodeId)
@@ -160,11 +160,14 @@ namespace IncomeAnalyzer
 
         public UserData GetUserData(string userName)
         {
-            
-            UserData userData = new UserData();
-            userData.Id = 1;
-            userData.Name = "admin";
-            userData.Password = "";
+            UserData userData = null;
+            foreach (UserData user in SelectUsers())
+            {
+                if (user.Name == userName)
+                {
+                    userData = user;
+                }
+            }
             return userData;
         }
 

@@ -56,15 +56,19 @@ namespace IncomeAnalyzer
             DataTable dataTable = new DataTable();
             try
             {
-                SQLiteConnection cnn = new SQLiteConnection(dbConnection);
-                cnn.Open();
-                SQLiteCommand mycommand = new SQLiteCommand(cnn);
-                mycommand.CommandText = sql;
-                AddParameters(mycommand, parameters);
-                SQLiteDataReader reader = mycommand.ExecuteReader();
-                dataTable.Load(reader, LoadOption.Upsert);
-                reader.Close();
-                cnn.Close();
+                using (SQLiteConnection cnn = new SQLiteConnection(dbConnection))
+                {
+                    cnn.Open();
+                    using (SQLiteCommand mycommand = new SQLiteCommand(cnn))
+                    {
+                        mycommand.CommandText = sql;
+                        AddParameters(mycommand, parameters);
+                        using (SQLiteDataReader reader = mycommand.ExecuteReader())
+                        {
+                            dataTable.Load(reader, LoadOption.Upsert);
+                        }
+                    }
+                }
             }
             catch (Exception e)
             {
@@ -83,14 +87,16 @@ namespace IncomeAnalyzer
 
         public int ExecuteNonQuery(string sql, Dictionary<String, String> parameters)
         {
-            SQLiteConnection cnn = new SQLiteConnection(dbConnection);
-            cnn.Open();
-            SQLiteCommand mycommand = new SQLiteCommand(cnn);
-            mycommand.CommandText = sql;
-            AddParameters(mycommand, parameters);
-            int rowsUpdated = mycommand.ExecuteNonQuery();
-            cnn.Close();
-            return rowsUpdated;
+            using (SQLiteConnection cnn = new SQLiteConnection(dbConnection))
+            {
+                cnn.Open();
+                using (SQLiteCommand mycommand = new SQLiteCommand(cnn))
+                {
+                    mycommand.CommandText = sql;
+                    AddParameters(mycommand, parameters);
+                    return mycommand.ExecuteNonQuery();
+                }
+            }
         }
 
         private static void AddParameters(SQLiteCommand command, Dictionary<String, String> parameters)
@@ -110,12 +116,16 @@ namespace IncomeAnalyzer
         //////////////////////////////////////////////////
         public string ExecuteScalar(string sql)
         {
-            SQLiteConnection cnn = new SQLiteConnection(dbConnection);
-            cnn.Open();
-            SQLiteCommand mycommand = new SQLiteCommand(cnn);
-            mycommand.CommandText = sql;
-            object value = mycommand.ExecuteScalar();
-            cnn.Close();
+            object value;
+            using (SQLiteConnection cnn = new SQLiteConnection(dbConnection))
+            {
+                cnn.Open();
+                using (SQLiteCommand mycommand = new SQLiteCommand(cnn))
+                {
+                    mycommand.CommandText = sql;
+                    value = mycommand.ExecuteScalar();
+                }
+            }
             if (value != null)
             {
                 return value.ToString();
@@ -137,7 +147,7 @@ namespace IncomeAnalyzer
                 {
                     String parameterName = "@p" + parameters.Count;
                     vals += String.Format(" {0} = {1},", val.Key.ToString(), parameterName);
-                    parameters.Add(parameterName, val.Value.ToString());
+                    parameters.Add(parameterName, val.Value);
                 }
                 vals = vals.Substring(0, vals.Length - 1);
             }
@@ -145,8 +155,9 @@ namespace IncomeAnalyzer
             {
                 this.ExecuteNonQuery(String.Format("update {0} set {1} where {2};", tableName, vals, where), parameters);
             }
-            catch
+            catch (Exception fail)
             {
+                MessageBox.Show(fail.Message);
                 returnCode = false;
             }
             return returnCode;
@@ -207,14 +218,15 @@ namespace IncomeAnalyzer
         public Boolean ClearDB()
         {
             DataTable tables;
+            bool allCleared = true;
             try
             {
                 tables = this.GetDataTable("select NAME from SQLITE_MASTER where type='table' order by NAME;");
                 foreach (DataRow table in tables.Rows)
                 {
-                    this.ClearTable(table["NAME"].ToString());
+                    allCleared = this.ClearTable(table["NAME"].ToString()) && allCleared;
                 }
-                return true;
+                return allCleared;
             }
             catch
             {

@@ -191,7 +191,7 @@ namespace IncomeAnalyzer
             long newCategoryNodeId = 0;
             try
             {
-                if (SameCategoryExists(addCategoryNode))
+                if (SameCategoryExists(addCategoryNode, 0))
                 {
                     MessageBox.Show("Internal Error: SQLiteDbConnector::AddCategoryNode() Category with this name already exist! details: " + addCategoryNode.ToString());
                     return 0;
@@ -232,7 +232,7 @@ namespace IncomeAnalyzer
             try
             {
                 //before update we check if other categorynodes have the same name 
-                if (SameCategoryExists(newCategoryNode))
+                if (SameCategoryExists(newCategoryNode, categoryNodeId))
                 {
                     MessageBox.Show("Internal Error: SQLiteDbConnector::AddCategoryNode() Category with this name already exist! details: " + newCategoryNode.ToString());
                     return;
@@ -270,7 +270,7 @@ namespace IncomeAnalyzer
             return DependencyChecker("items", "source", categoryNodeId.ToString());
         }
 
-        private bool SameCategoryExists(CategoryNodeItem categoryNodeItem)
+        private bool SameCategoryExists(CategoryNodeItem categoryNodeItem, long ownCategoryNodeId)
         {
             bool returnCode = false;
             string categoryNodeCheckQuery =
@@ -278,9 +278,11 @@ namespace IncomeAnalyzer
                SELECT * FROM categorynodes 
                WHERE categorynodename = @categorynodename 
                  AND parentid = '" + categoryNodeItem.ParentId + @"'
+                 AND categorynodeid <> @categorynodeid
             ";
             Dictionary<String, String> categoryNodeCheckParameters = new Dictionary<String, String>();
             categoryNodeCheckParameters.Add("@categorynodename", categoryNodeItem.Name);
+            categoryNodeCheckParameters.Add("@categorynodeid", ownCategoryNodeId.ToString());
 
             try
             {

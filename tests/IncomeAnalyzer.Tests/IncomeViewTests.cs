@@ -251,5 +251,26 @@ namespace IncomeAnalyzer.Tests
                 Assert.Equal(1, Query(PathOf("sample.db"), "SELECT * FROM categorynodes WHERE categorynodeid = 241").Rows.Count);
             }
         }
+
+        [Fact]
+        public void TheCategoryDialogAddsAtTheTopWithNothingSelectedAndTakesAnUnchangedName()
+        {
+            using (IncomeView view = OpenSampleView())
+            using (CategoryView categoryView = new CategoryView())
+            {
+                categoryView.Show();
+                TreeView tree = Field<TreeView>(categoryView, "treeView1");
+                tree.SelectedNode = null;
+                AnswerDialogs(() => Click(categoryView, "button7"), TypeOr("Megtakarítás", DialogResult.OK));
+
+                Assert.Equal(1L, Query(PathOf("sample.db"), "SELECT parentid FROM categorynodes WHERE categorynodename = 'Megtakarítás'").Rows[0][0]);
+                Assert.Equal("Megtakarítás", tree.SelectedNode.Text);
+                Assert.Equal(3, tree.Nodes.Count);
+
+                IncomeHelpers.SetCategoryNode(tree, tree.Nodes, 241);
+                Assert.Equal(new[] { "Kategória nevének szerkesztése" }, AnswerDialogs(() => Click(categoryView, "button9"), TypeOr("Ruha", DialogResult.OK)));
+                Assert.Equal("Ruha", tree.SelectedNode.Text);
+            }
+        }
     }
 }

@@ -29,6 +29,14 @@ namespace IncomeAnalyzer.Tests
             Assert.Equal("adatok.db", IncomeSettings.FileName);
             Assert.True(IncomeSettings.ShowEmptyCategories);
             Assert.Equal(checkTime, IncomeSettings.LastInternetCheckTime);
+
+            IncomeSettings.FileName = "";
+            Assert.True(IncomeSettings.SaveSettings(settingsFile));
+            IncomeSettings.FileName = "adatok.db";
+            IncomeSettings.ShowEmptyCategories = false;
+            Assert.True(IncomeSettings.ReadSettings(settingsFile));
+            Assert.Equal("", IncomeSettings.FileName);
+            Assert.True(IncomeSettings.ShowEmptyCategories);
         }
 
         [Fact]
@@ -63,6 +71,10 @@ namespace IncomeAnalyzer.Tests
             Assert.Equal(-1234.56, stored.Gross);
             Assert.Equal("it's a note", stored.Note);
             Assert.Equal(209, stored.CategoryNodeId);
+
+            stored.Note = null;
+            Assert.Empty(TestHelpers.AnswerDialogs(() => connector.UpdateItem(id, stored)));
+            Assert.Equal("", connector.GetItem(id).Note);
         }
 
         public override void Dispose()

@@ -98,6 +98,26 @@ namespace IncomeAnalyzer.Tests
         }
 
         [Fact]
+        public void UsersAreLookedUpByNameAndFailedChangesAreShown()
+        {
+            new SQLiteDatabase(PathOf("web.db")).ExecuteNonQuery("UPDATE users SET password = 'titok' WHERE username = 'admin'");
+            Assert.Equal("titok", connector.GetUserData("admin").Password);
+            Assert.Null(connector.GetUserData("vendég"));
+
+            service.Kill();
+            service.WaitForExit();
+            List<string> messages = AnswerDialogs(() =>
+            {
+                connector.UpdateItem(707, new IncomeItem { Date = new DateTime(2025, 6, 30), Note = "x" });
+                connector.DeleteItem(707);
+                connector.UpdateCategoryNode(241, new CategoryNodeItem { Id = 241, ParentId = 111, Name = "x" });
+                connector.DeleteCategoryNode(241);
+            });
+            Assert.Equal(4, messages.Count);
+            Assert.All(messages, message => Assert.NotEmpty(message));
+        }
+
+        [Fact]
         public void SummaryAndTotalNetAreSummedByTheService()
         {
             string thisMonth = DateTime.Now.ToString("yyyy.MM");
@@ -145,8 +165,11 @@ namespace IncomeAnalyzer.Tests
 
         public override void Dispose()
         {
-            service.Kill();
-            service.WaitForExit();
+            if (!service.HasExited)
+            {
+                service.Kill();
+                service.WaitForExit();
+            }
             IncomeConstants.AnalyzerWebAddress = previousAddress;
             base.Dispose();
         }
