@@ -17,7 +17,7 @@ namespace IncomeAnalyzer
             }
             catch (Exception e)
             {
-                MessageBox.Show("Internal Error: SQLiteDbConnector::SQLiteDbConnector() The following error has occurred: " + e.Message.ToString());
+                MessageBox.Show("Internal Error: SQLiteDbConnector::SQLiteDbConnector() The following error has occurred: " + e.Message);
             }
         }
         public SQLiteDbConnector(String fileName)
@@ -28,13 +28,13 @@ namespace IncomeAnalyzer
             }
             catch (Exception e)
             {
-                MessageBox.Show("Internal Error: SQLiteDbConnector::SQLiteDbConnector(" + fileName + ") The following error has occurred: " + e.Message.ToString());
+                MessageBox.Show("Internal Error: SQLiteDbConnector::SQLiteDbConnector(" + fileName + ") The following error has occurred: " + e.Message);
             }
         }
 
         public List<IncomeItem> SelectItems(string whereClause, string orderByClause)
         {
-            List<IncomeItem> IncomeItems = new List<IncomeItem>();
+            List<IncomeItem> incomeItems = new List<IncomeItem>();
             string itemQuery = 
                 " SELECT itemid, source,         gross, note, enteredat, date " +
                 " FROM items ";
@@ -52,7 +52,7 @@ namespace IncomeAnalyzer
                 foreach (DataRow dr in dtInputData.Rows)
                 {
                     IncomeItem item = new IncomeItem(dr);
-                    IncomeItems.Add(item);
+                    incomeItems.Add(item);
                 }
             }
             catch (Exception e)
@@ -60,7 +60,7 @@ namespace IncomeAnalyzer
                 MessageBox.Show("Internal Error: SQLiteDbConnector::SelectItems() Exception occured! itemQuery = " + itemQuery + " Exception Text = " + e.ToString());
             }
 
-            return IncomeItems;
+            return incomeItems;
         }
 
         public IncomeItem GetItem(long getId)
@@ -134,8 +134,8 @@ namespace IncomeAnalyzer
         {
             try
             {
-                bool resultUodateItem = sqLiteDatabase.Update("items", newItem.ToDictionaryWithoutId(), " itemid='" + newItem.Id.ToString() + "' ");
-                if (!resultUodateItem)
+                bool resultUpdateItem = sqLiteDatabase.Update("items", newItem.ToDictionaryWithoutId(), " itemid='" + newItem.Id.ToString() + "' ");
+                if (!resultUpdateItem)
                 {
                     MessageBox.Show("Internal Error: SQLiteDbConnector::UpdateItem() Unable to update item! details: " + newItem.ToString());
                 }
@@ -164,7 +164,7 @@ namespace IncomeAnalyzer
 
         public List<CategoryNodeItem> GetCategoryList()
         {
-            List<CategoryNodeItem> CategoryNodes = new List<CategoryNodeItem>();
+            List<CategoryNodeItem> categoryNodes = new List<CategoryNodeItem>();
             string categoryNodesQuery =
                 " SELECT * " +
                 " FROM categorynodes " +
@@ -175,7 +175,7 @@ namespace IncomeAnalyzer
                 foreach (DataRow dr in dtInputData.Rows)
                 {
                     CategoryNodeItem categoryNodeItem = new CategoryNodeItem(dr);
-                    CategoryNodes.Add(categoryNodeItem);
+                    categoryNodes.Add(categoryNodeItem);
                 }
             }
             catch (Exception e)
@@ -183,7 +183,7 @@ namespace IncomeAnalyzer
                 MessageBox.Show("Internal Error: SQLiteDbConnector::GetCategoryList() Exception occured! categoryNodesQuery = " + categoryNodesQuery + " Exception Text = " + e.ToString());
             }
 
-            return CategoryNodes;
+            return categoryNodes;
         }
 
         public long AddCategoryNode(CategoryNodeItem addCategoryNode)
@@ -361,8 +361,8 @@ namespace IncomeAnalyzer
         {
             try
             {
-                bool resultUodateUserData = sqLiteDatabase.Update("users", userData.ToDictionaryWithoutId(), " userid='" + userId.ToString() + "' ");
-                if (!resultUodateUserData)
+                bool resultUpdateUserData = sqLiteDatabase.Update("users", userData.ToDictionaryWithoutId(), " userid='" + userId.ToString() + "' ");
+                if (!resultUpdateUserData)
                 {
                     MessageBox.Show("Internal Error: UpdateUserData::UpdateUserData() Unable to update user! details: " + userData.ToString());
                 }
