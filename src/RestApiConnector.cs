@@ -58,7 +58,7 @@ namespace IncomeAnalyzer
             if (receivedResponse != null)
             {
                 IncomeItem receivedIncomeItem = receivedResponse as IncomeItem;
-                newIncomeItemId = (long)receivedIncomeItem.Id;
+                newIncomeItemId = receivedIncomeItem.Id;
             }
             else
             {
@@ -74,13 +74,13 @@ namespace IncomeAnalyzer
         {
             Dictionary<string, string> fieldValuePairs = newItem.ToDictionaryWithoutId();
             string updateItemUrl = IncomeConstants.AnalyzerWebAddress + IncomeConstants.ItemsAddress + "/" + itemId + IncomeConstants.EditAddress;
-            Object receivedResponse = RunPostRequestAndShowErrors(updateItemUrl, fieldValuePairs, typeof(IncomeItem));
+            RunPostRequestAndShowErrors(updateItemUrl, fieldValuePairs, typeof(IncomeItem));
         }
 
         public void DeleteItem(long deleteId)
         {
             string deleteItemUrl = IncomeConstants.AnalyzerWebAddress + IncomeConstants.ItemsAddress + "/" + deleteId + IncomeConstants.DeleteAddress;
-            Object receivedResponse = RunPostRequestAndShowErrors(deleteItemUrl, new Dictionary<string, string>(), typeof(IncomeItem));
+            RunPostRequestAndShowErrors(deleteItemUrl, new Dictionary<string, string>(), typeof(IncomeItem));
         }
 
         public List<CategoryNodeItem> GetCategoryList()
@@ -109,7 +109,7 @@ namespace IncomeAnalyzer
             if (receivedResponse != null)
             {
                 CategoryNodeItem receivedCategoryNodeItem = receivedResponse as CategoryNodeItem;
-                newCategoryNodeId = (long)receivedCategoryNodeItem.Id;
+                newCategoryNodeId = receivedCategoryNodeItem.Id;
             }
             else
             {
@@ -126,13 +126,13 @@ namespace IncomeAnalyzer
         {
             Dictionary<string, string> fieldValuePairs = newCategoryNode.ToDictionaryWithoutId();
             string updateCategoryNodeUrl = IncomeConstants.AnalyzerWebAddress + IncomeConstants.CategoryNodesAddress + "/" + categoryNodeId + IncomeConstants.EditAddress;
-            Object receivedResponse = RunPostRequestAndShowErrors(updateCategoryNodeUrl, fieldValuePairs, typeof(CategoryNodeItem));
+            RunPostRequestAndShowErrors(updateCategoryNodeUrl, fieldValuePairs, typeof(CategoryNodeItem));
         }
 
         public void DeleteCategoryNode(long deleteId)
         {
             string deleteCategoryNodeUrl = IncomeConstants.AnalyzerWebAddress + IncomeConstants.CategoryNodesAddress + "/" + deleteId + IncomeConstants.DeleteAddress;
-            Object receivedResponse = RunPostRequestAndShowErrors(deleteCategoryNodeUrl, new Dictionary<string, string>(), typeof(CategoryNodeItem));
+            RunPostRequestAndShowErrors(deleteCategoryNodeUrl, new Dictionary<string, string>(), typeof(CategoryNodeItem));
         }
 
         public bool IsCategoryNodeUsed(long categoryNodeId)
