@@ -194,7 +194,7 @@ namespace IncomeAnalyzer
                      "Internal Error: DatabaseOperations::CreateEmptySQLiteDb() Exception appeared when creating tables. Table query: " + 
                      queryString + 
                      " Exception text: " +
-                     ex.Message.ToString() 
+                     ex.Message 
                      );
                }
             }
@@ -212,7 +212,7 @@ namespace IncomeAnalyzer
                      "Internal Error: DatabaseOperations::CreateEmptySQLiteDb() Exception appeared when creating default values. Table query: " +
                      queryString + 
                      " Exception text: " +
-                     ex.Message.ToString() 
+                     ex.Message 
                      );
                }
             }
@@ -223,7 +223,7 @@ namespace IncomeAnalyzer
                "Internal Error: DatabaseOperations::CreateEmptySQLiteDb() Exception appeared when creating database with name: " +
                dbName + 
                " Exception text: " +
-               ex.Message.ToString() 
+               ex.Message 
                );
             // Only reached when opening the database or looping fails outside the per-statement
             // handlers.
@@ -253,7 +253,7 @@ namespace IncomeAnalyzer
                      "Internal Error: DatabaseOperations::CreateSampleSQLiteDb() Exception appeared when creating tables. Table query: " + 
                      queryString + 
                      " Exception text: " +
-                     ex.Message.ToString() 
+                     ex.Message 
                      );
                }
             }
@@ -269,7 +269,7 @@ namespace IncomeAnalyzer
                      "Internal Error: DatabaseOperations::CreateSampleSQLiteDb() Exception appeared when creating default values. Table query: " +
                      queryString + 
                      " Exception text: " +
-                     ex.Message.ToString() 
+                     ex.Message 
                      );
                }
             }
@@ -299,7 +299,7 @@ namespace IncomeAnalyzer
                      "Internal Error: DatabaseOperations::CreateSampleSQLiteDb() Exception appeared when creating sample values. Table query: " +
                      queryString + 
                      " Exception text: " +
-                     ex.Message.ToString() 
+                     ex.Message 
                      );
                }
             }
@@ -310,7 +310,7 @@ namespace IncomeAnalyzer
                "Internal Error: DatabaseOperations::CreateSampleSQLiteDb() Exception appeared when creating database with name: " +
                IncomeConstants.SampleDatabaseName + 
                " Exception text: " +
-               ex.Message.ToString() 
+               ex.Message 
                );
             return false;
          }
@@ -344,7 +344,7 @@ namespace IncomeAnalyzer
                         "Internal Error: DatabaseOperations::ExportToMySQL() Exception appeared when exporting tables. Table query: " +
                         queryString + 
                         " Exception text: " +
-                        ex.Message.ToString());
+                        ex.Message);
                   }
                }
                // Users, categories and items are written in the same order in which their tables
@@ -377,7 +377,7 @@ namespace IncomeAnalyzer
                "Internal Error: DatabaseOperations::ExportToMySQL() Exception appeared when exporting database to file: " +
                destFileName + 
                " Exception text: " +
-               ex.Message.ToString() 
+               ex.Message 
                );
             return false;
          }
@@ -406,7 +406,7 @@ namespace IncomeAnalyzer
                         "Internal Error: DatabaseOperations::ExportToSQLite() Exception appeared when exporting tables. Table query: " +
                         queryString + 
                         " Exception text: " +
-                        ex.Message.ToString());
+                        ex.Message);
                   }
                }
                List<UserData> userList = cDbCon.SelectUsers();
@@ -432,7 +432,7 @@ namespace IncomeAnalyzer
                "Internal Error: DatabaseOperations::ExportToSQLite() Exception appeared when exporting database to file: " +
                destFileName + 
                " Exception text: " +
-               ex.Message.ToString() 
+               ex.Message 
                );
             return false;
          }
@@ -460,9 +460,9 @@ namespace IncomeAnalyzer
             int count = item.ToDictionaryWithId().Count;
             string[] allKeys = new string[count];
             int currIndex = 0;
-            foreach (KeyValuePair<string, string> obj in item.ToDictionaryWithId() )
+            foreach (KeyValuePair<string, string> pair in item.ToDictionaryWithId() )
             {
-               allKeys[currIndex] = obj.Key;
+               allKeys[currIndex] = pair.Key;
                currIndex++;
             }
             sb.Append( String.Join(", ", allKeys) );
@@ -474,14 +474,13 @@ namespace IncomeAnalyzer
             // only because each row overwrites every slot; see the key-count rule above.
             foreach (T itm in itemList)
             {
-               IDatabaseItem itemH = (IDatabaseItem)itm;
                currIndex = 0;
-               foreach (KeyValuePair<string, string> obj in itemH.ToDictionaryWithId() )
+               foreach (KeyValuePair<string, string> pair in itm.ToDictionaryWithId() )
                {
                   // Every value is quoted and any single quote inside it is doubled, so a note
                   // like it's becomes 'it''s'. A null becomes '' rather than NULL, so null and
                   // empty text cannot be told apart after an import.
-                  allValues[currIndex] = "'" + (obj.Value ?? "").Replace("'", "''") + "'";
+                  allValues[currIndex] = "'" + (pair.Value ?? "").Replace("'", "''") + "'";
                   currIndex++;
                }
                sb.Append( "   ( " );
@@ -515,9 +514,9 @@ namespace IncomeAnalyzer
             int count = item.ToDictionaryWithId().Count;
             string[] allKeys = new string[count];
             int currIndex = 0;
-            foreach (KeyValuePair<string, string> obj in item.ToDictionaryWithId() )
+            foreach (KeyValuePair<string, string> pair in item.ToDictionaryWithId() )
             {
-               allKeys[currIndex] = obj.Key;
+               allKeys[currIndex] = pair.Key;
                currIndex++;
             }
             sbHeader.Append( String.Join(", ", allKeys) );
@@ -529,11 +528,10 @@ namespace IncomeAnalyzer
             string[] allValues  = new string[count];
             foreach (T itm in itemList)
             {
-               IDatabaseItem itemH = (IDatabaseItem)itm;
                currIndex = 0;
-               foreach (KeyValuePair<string, string> obj in itemH.ToDictionaryWithId() )
+               foreach (KeyValuePair<string, string> pair in itm.ToDictionaryWithId() )
                {
-                  allValues[currIndex] = "'" + (obj.Value ?? "").Replace("'", "''") + "'";
+                  allValues[currIndex] = "'" + (pair.Value ?? "").Replace("'", "''") + "'";
                   currIndex++;
                }
                // The same header is repeated in front of every row, so the script holds one INSERT

@@ -146,7 +146,7 @@ namespace IncomeAnalyzer
                 foreach (KeyValuePair<String, String> val in data)
                 {
                     String parameterName = "@p" + parameters.Count;
-                    vals += String.Format(" {0} = {1},", val.Key.ToString(), parameterName);
+                    vals += String.Format(" {0} = {1},", val.Key, parameterName);
                     parameters.Add(parameterName, val.Value);
                 }
                 vals = vals.Substring(0, vals.Length - 1);
@@ -194,7 +194,7 @@ namespace IncomeAnalyzer
             foreach (KeyValuePair<String, String> val in data)
             {
                 String parameterName = "@p" + parameters.Count;
-                columns += String.Format(" {0},", val.Key.ToString());
+                columns += String.Format(" {0},", val.Key);
                 values += String.Format(" {0},", parameterName);
                 parameters.Add(parameterName, val.Value);
             }
