@@ -65,13 +65,11 @@ namespace IncomeAnalyzer
         /// </summary>
         public Dictionary<string, string> ToDictionaryWithId()
         {
-            Dictionary<string, string> idColumnValueMap;
-            Dictionary<string, string> columnValueMap = new Dictionary<string, string>()
+            Dictionary<string, string> idColumnValueMap = new Dictionary<string, string>()
             {
                 { "categorynodeid", Id.ToString() }
                
             };
-            idColumnValueMap = columnValueMap;
             return IncomeHelpers.AddDictionaries(idColumnValueMap, ToDictionaryWithoutId());
         }
 

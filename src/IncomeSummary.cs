@@ -33,10 +33,9 @@ namespace IncomeAnalyzer
             CategoryTree categoryTree, List<string> headerTitles, 
             List<double> savings, Dictionary<CategoryNodeItem, SummaryItem> summaryDictionary)
         {
-            int cnt = headerTitles.Count;
             // The savings row has one column per header title. Its tag is not a CategoryNodeItem,
             // which is what makes IsLeaf treat it as a leaf.
-            this.savingsSummaryItem = new SummaryItem(new IncomeHelpers.Savings(), cnt);
+            this.savingsSummaryItem = new SummaryItem(new IncomeHelpers.Savings(), headerTitles.Count);
             this.reportFilter = reportFilter;
             this.categoryTree = categoryTree;
             this.headerTitles = headerTitles;

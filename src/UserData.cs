@@ -78,8 +78,8 @@ namespace IncomeAnalyzer
             if (otherDatabaseItem == null) return false;
             if (!(otherDatabaseItem is UserData)) return false;
 
-            UserData otherCategoryItem = (otherDatabaseItem as UserData);
-            return Id == otherCategoryItem.Id;
+            UserData otherUserData = (otherDatabaseItem as UserData);
+            return Id == otherUserData.Id;
         }
     }
 }
