@@ -20,10 +20,10 @@ namespace IncomeAnalyzer
         private IContainer components;
         private GroupBox groupBox3;
         private TreeView treeView1;
-        private Button button7;
-        private Button button8;
-        private Button button9;
-        private Button button10;
+        private Button addButton;
+        private Button deleteButton;
+        private Button renameButton;
+        private Button closeButton;
 
         public CategoryView()
         {
@@ -40,8 +40,8 @@ namespace IncomeAnalyzer
         private void UpdateCategoryNodes()
         {
             treeView1.Nodes.Clear();
-            TreeNode tmp = categoryController.GetCategoryRootNode();
-            foreach (TreeNode curNode in tmp.Nodes)
+            TreeNode rootNode = categoryController.GetCategoryRootNode();
+            foreach (TreeNode curNode in rootNode.Nodes)
             {
                 TreeNode newNode = (TreeNode)curNode.Clone();
                 newNode.Expand();
@@ -76,7 +76,7 @@ namespace IncomeAnalyzer
             return selectedNode;            
         }
 
-        private void button7_Click(object sender, EventArgs e)
+        private void addButton_Click(object sender, EventArgs e)
         {
             CategoryNodeItem newCategoryNode = new CategoryNodeItem();
             string inputNodeName = "";
@@ -109,7 +109,7 @@ namespace IncomeAnalyzer
             }
         }
 
-        private void button8_Click(object sender, EventArgs e)
+        private void deleteButton_Click(object sender, EventArgs e)
         {
             long categoryNodeId = GetSelectedNodeId();
 
@@ -147,7 +147,7 @@ namespace IncomeAnalyzer
             }            
         }
 
-        private void button9_Click(object sender, EventArgs e)
+        private void renameButton_Click(object sender, EventArgs e)
         {
             CategoryNodeItem node = GetSelectedNode();
             if (node != null)
@@ -167,7 +167,7 @@ namespace IncomeAnalyzer
             }
         }
 
-        private void button10_Click(object sender, EventArgs e)
+        private void closeButton_Click(object sender, EventArgs e)
         {
             this.Close();
         }
@@ -187,20 +187,20 @@ namespace IncomeAnalyzer
         {
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(CategoryView));
             this.groupBox3 = new System.Windows.Forms.GroupBox();
-            this.button10 = new System.Windows.Forms.Button();
-            this.button7 = new System.Windows.Forms.Button();
-            this.button8 = new System.Windows.Forms.Button();
-            this.button9 = new System.Windows.Forms.Button();
+            this.closeButton = new System.Windows.Forms.Button();
+            this.addButton = new System.Windows.Forms.Button();
+            this.deleteButton = new System.Windows.Forms.Button();
+            this.renameButton = new System.Windows.Forms.Button();
             this.treeView1 = new System.Windows.Forms.TreeView();
             this.groupBox3.SuspendLayout();
             this.SuspendLayout();
             // 
             // groupBox3
             // 
-            this.groupBox3.Controls.Add(this.button10);
-            this.groupBox3.Controls.Add(this.button7);
-            this.groupBox3.Controls.Add(this.button8);
-            this.groupBox3.Controls.Add(this.button9);
+            this.groupBox3.Controls.Add(this.closeButton);
+            this.groupBox3.Controls.Add(this.addButton);
+            this.groupBox3.Controls.Add(this.deleteButton);
+            this.groupBox3.Controls.Add(this.renameButton);
             this.groupBox3.Controls.Add(this.treeView1);
             this.groupBox3.Location = new System.Drawing.Point(12, 12);
             this.groupBox3.Name = "groupBox3";
@@ -209,49 +209,49 @@ namespace IncomeAnalyzer
             this.groupBox3.TabStop = false;
             this.groupBox3.Text = "Kategóriák";
             // 
-            // button10
+            // closeButton
             // 
-            this.button10.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
-            this.button10.Location = new System.Drawing.Point(248, 400);
-            this.button10.Name = "button10";
-            this.button10.Size = new System.Drawing.Size(90, 23);
-            this.button10.TabIndex = 16;
-            this.button10.Text = "Bezárás";
-            this.button10.UseVisualStyleBackColor = true;
-            this.button10.Click += new System.EventHandler(this.button10_Click);
+            this.closeButton.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
+            this.closeButton.Location = new System.Drawing.Point(248, 400);
+            this.closeButton.Name = "closeButton";
+            this.closeButton.Size = new System.Drawing.Size(90, 23);
+            this.closeButton.TabIndex = 16;
+            this.closeButton.Text = "Bezárás";
+            this.closeButton.UseVisualStyleBackColor = true;
+            this.closeButton.Click += new System.EventHandler(this.closeButton_Click);
             // 
-            // button7
+            // addButton
             // 
-            this.button7.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
-            this.button7.Location = new System.Drawing.Point(248, 22);
-            this.button7.Name = "button7";
-            this.button7.Size = new System.Drawing.Size(90, 23);
-            this.button7.TabIndex = 13;
-            this.button7.Text = "Hozzáadás";
-            this.button7.UseVisualStyleBackColor = true;
-            this.button7.Click += new System.EventHandler(this.button7_Click);
+            this.addButton.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
+            this.addButton.Location = new System.Drawing.Point(248, 22);
+            this.addButton.Name = "addButton";
+            this.addButton.Size = new System.Drawing.Size(90, 23);
+            this.addButton.TabIndex = 13;
+            this.addButton.Text = "Hozzáadás";
+            this.addButton.UseVisualStyleBackColor = true;
+            this.addButton.Click += new System.EventHandler(this.addButton_Click);
             // 
-            // button8
+            // deleteButton
             // 
-            this.button8.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
-            this.button8.Location = new System.Drawing.Point(248, 80);
-            this.button8.Name = "button8";
-            this.button8.Size = new System.Drawing.Size(90, 23);
-            this.button8.TabIndex = 15;
-            this.button8.Text = "Törlés";
-            this.button8.UseVisualStyleBackColor = true;
-            this.button8.Click += new System.EventHandler(this.button8_Click);
+            this.deleteButton.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
+            this.deleteButton.Location = new System.Drawing.Point(248, 80);
+            this.deleteButton.Name = "deleteButton";
+            this.deleteButton.Size = new System.Drawing.Size(90, 23);
+            this.deleteButton.TabIndex = 15;
+            this.deleteButton.Text = "Törlés";
+            this.deleteButton.UseVisualStyleBackColor = true;
+            this.deleteButton.Click += new System.EventHandler(this.deleteButton_Click);
             // 
-            // button9
+            // renameButton
             // 
-            this.button9.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
-            this.button9.Location = new System.Drawing.Point(248, 51);
-            this.button9.Name = "button9";
-            this.button9.Size = new System.Drawing.Size(90, 23);
-            this.button9.TabIndex = 14;
-            this.button9.Text = "Átnevezés";
-            this.button9.UseVisualStyleBackColor = true;
-            this.button9.Click += new System.EventHandler(this.button9_Click);
+            this.renameButton.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
+            this.renameButton.Location = new System.Drawing.Point(248, 51);
+            this.renameButton.Name = "renameButton";
+            this.renameButton.Size = new System.Drawing.Size(90, 23);
+            this.renameButton.TabIndex = 14;
+            this.renameButton.Text = "Átnevezés";
+            this.renameButton.UseVisualStyleBackColor = true;
+            this.renameButton.Click += new System.EventHandler(this.renameButton_Click);
             // 
             // treeView1
             // 

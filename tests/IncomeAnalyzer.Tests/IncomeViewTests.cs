@@ -221,7 +221,7 @@ namespace IncomeAnalyzer.Tests
                     {
                         TreeView tree = Field<TreeView>(categoryView, "treeView1");
                         IncomeHelpers.SetCategoryNode(tree, tree.Nodes, 111);
-                        categoryView.BeginInvoke(new Action(() => Click(categoryView, "button7")));
+                        categoryView.BeginInvoke(new Action(() => Click(categoryView, "addButton")));
                     }
                     else
                     {
@@ -244,7 +244,7 @@ namespace IncomeAnalyzer.Tests
                 IncomeHelpers.SetCategoryNode(tree, tree.Nodes, 241);
                 Assert.Equal("Ruha", tree.SelectedNode.Text);
 
-                List<string> messages = AnswerDialogs(() => Click(categoryView, "button8"), dialog => dialog.DialogResult = DialogResult.Yes);
+                List<string> messages = AnswerDialogs(() => Click(categoryView, "deleteButton"), dialog => dialog.DialogResult = DialogResult.Yes);
 
                 Assert.Equal("Hiba! A kijelölt kategória nem törölhető. Kizárólag üres kategóriát lehet törölni.", messages.Last());
                 Assert.False(categoryView.AnyModification);
@@ -261,14 +261,14 @@ namespace IncomeAnalyzer.Tests
                 categoryView.Show();
                 TreeView tree = Field<TreeView>(categoryView, "treeView1");
                 tree.SelectedNode = null;
-                AnswerDialogs(() => Click(categoryView, "button7"), TypeOr("Megtakarítás", DialogResult.OK));
+                AnswerDialogs(() => Click(categoryView, "addButton"), TypeOr("Megtakarítás", DialogResult.OK));
 
                 Assert.Equal(1L, Query(PathOf("sample.db"), "SELECT parentid FROM categorynodes WHERE categorynodename = 'Megtakarítás'").Rows[0][0]);
                 Assert.Equal("Megtakarítás", tree.SelectedNode.Text);
                 Assert.Equal(3, tree.Nodes.Count);
 
                 IncomeHelpers.SetCategoryNode(tree, tree.Nodes, 241);
-                Assert.Equal(new[] { "Kategória nevének szerkesztése" }, AnswerDialogs(() => Click(categoryView, "button9"), TypeOr("Ruha", DialogResult.OK)));
+                Assert.Equal(new[] { "Kategória nevének szerkesztése" }, AnswerDialogs(() => Click(categoryView, "renameButton"), TypeOr("Ruha", DialogResult.OK)));
                 Assert.Equal("Ruha", tree.SelectedNode.Text);
             }
         }
