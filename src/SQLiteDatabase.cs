@@ -9,14 +9,14 @@ namespace IncomeAnalyzer
 {
     public class SQLiteDatabase
     {
-        String dbConnection;
+        String connectionString;
 
         //////////////////////////////////////////////////
         // Default connection string is using the configured file
         //////////////////////////////////////////////////
         public SQLiteDatabase()
         {
-            this.dbConnection = "Data Source=" + IncomeSettings.FileName;
+            this.connectionString = "Data Source=" + IncomeSettings.FileName;
         }
 
         /// <summary>
@@ -25,7 +25,7 @@ namespace IncomeAnalyzer
         /// <param name="inputFile">The File containing the DB</param>
         public SQLiteDatabase(String inputFile)
         {
-            this.dbConnection = String.Format("Data Source={0}", inputFile);
+            this.connectionString = String.Format("Data Source={0}", inputFile);
         }
 
         /// <summary>
@@ -40,7 +40,7 @@ namespace IncomeAnalyzer
                 str += String.Format("{0}={1}; ", row.Key, row.Value);
             }
             str = str.Trim().Substring(0, str.Length - 1);
-            this.dbConnection = str;
+            this.connectionString = str;
         }
 
         //////////////////////////////////////////////////
@@ -56,7 +56,7 @@ namespace IncomeAnalyzer
             DataTable dataTable = new DataTable();
             try
             {
-                using (SQLiteConnection cnn = new SQLiteConnection(dbConnection))
+                using (SQLiteConnection cnn = new SQLiteConnection(connectionString))
                 {
                     cnn.Open();
                     using (SQLiteCommand mycommand = new SQLiteCommand(cnn))
@@ -87,7 +87,7 @@ namespace IncomeAnalyzer
 
         public int ExecuteNonQuery(string sql, Dictionary<String, String> parameters)
         {
-            using (SQLiteConnection cnn = new SQLiteConnection(dbConnection))
+            using (SQLiteConnection cnn = new SQLiteConnection(connectionString))
             {
                 cnn.Open();
                 using (SQLiteCommand mycommand = new SQLiteCommand(cnn))
@@ -117,7 +117,7 @@ namespace IncomeAnalyzer
         public string ExecuteScalar(string sql)
         {
             object value;
-            using (SQLiteConnection cnn = new SQLiteConnection(dbConnection))
+            using (SQLiteConnection cnn = new SQLiteConnection(connectionString))
             {
                 cnn.Open();
                 using (SQLiteCommand mycommand = new SQLiteCommand(cnn))
