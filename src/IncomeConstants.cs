@@ -12,7 +12,7 @@ namespace IncomeAnalyzer
         /// </summary>
         public const int GracePeriod = 30;
 
-        public const DbSourceType dbSource = DbSourceType.LocalSQLiteDb;
+        public const DbSourceType DefaultDbSource = DbSourceType.LocalSQLiteDb;
 
         public const string SettingsFileName = "IncomeAnalyzer.settings.xml";
         public const string SettingsVersion = "1.0";

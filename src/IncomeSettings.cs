@@ -11,7 +11,7 @@ namespace IncomeAnalyzer
     /// </summary>
     public static class IncomeSettings
     {
-        static DbSourceType dbSource = IncomeConstants.dbSource;
+        static DbSourceType dbSource = IncomeConstants.DefaultDbSource;
 
         public static DbSourceType DbSource
         {
